@@ -154,7 +154,7 @@ public class GunScript : MonoBehaviour
         }
     }
 
-    void initT34()
+    public void initT34()
     {
         int res = 30 - myMenu.LoadDatas[17];
 
@@ -170,6 +170,7 @@ public class GunScript : MonoBehaviour
 
     public void LoadStartData()
     {
+        GetData();
 
         for (int u = 0; u < 3; u++)
         {
@@ -945,7 +946,7 @@ public class GunScript : MonoBehaviour
     /// <summary>
     /// Работа с воздушным ударом. В этом же методе вызов камеры последующий
     /// </summary>
-    private void TopDownCam()
+    public void TopDownCam()
     {
         // An air strike needs no target choice already in progress, a full cooldown, and at least
         // one charge in LoadDatas[2].
@@ -982,7 +983,7 @@ public class GunScript : MonoBehaviour
     /// <summary>
     /// Работа с катушой. Реализация кнопки вызова,  катушей по времени заряжаемости
     /// </summary>
-    void KatAttack()
+    public void KatAttack()
     {
         if (katDelay >= 60 - myMenu.LoadDatas[23] && myMenu.LoadDatas[22] > 0)
         {
@@ -1074,7 +1075,7 @@ public class GunScript : MonoBehaviour
 
     }
 
-    private void ChangeBullet(int n)
+    public void ChangeBullet(int n)
     {
         // Special ammo n uses LoadDatas[n - 1]. If it is empty, the queued choice drops back to
         // standard ammo and the highlight is left unchanged.
@@ -1261,7 +1262,7 @@ public class GunScript : MonoBehaviour
     /// <summary>
     /// Анимация меню дополнительного и отвечает за активацию и disable обьекта
     /// </summary>
-    void ShowSideMenu()//Menu anim
+    public void ShowSideMenu()//Menu anim
     {
         if (myMenu.gameMenu.activeSelf)
         {

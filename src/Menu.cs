@@ -171,7 +171,7 @@ public class Menu : MonoBehaviour
         mySens.value = Sensetivity;
         mySpawner.SetMap = 0;
         ChangeMap(0);
-        if (LoadDatas [12] == 1 )
+        if (PlayerPrefs.GetInt("LoadDatas12") == 1 )
         {
             AudioListener.volume = 0;
             soundOnOff.isOn = false;
@@ -1142,7 +1142,8 @@ public class Menu : MonoBehaviour
     }
     public void AddGoldBars(int count)
     {
-       
+        PlayerPrefs.SetInt("LoadDatas19", PlayerPrefs.GetInt("LoadDatas19") + count);
+        this.UpdateMoney();
     }
     #endregion
     #region Codes

@@ -17,6 +17,8 @@ public class RewardSystem : MonoBehaviour
     void Start()
     {
         Destroy(gameObject, 7); // Передаем время, через которое наша панель уничтожится
+        times[0] = System.DateTime.Now.Day; times[1] = System.DateTime.Now.Month; times[2] = System.DateTime.Now.Year % 100;
+        LoadedDate();
     }
 
     /// <summary>

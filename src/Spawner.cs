@@ -469,10 +469,10 @@ public class Spawner : MonoBehaviour
     // Штука, которая вызывается при береске камня артой и наносит урон
     public void AirAttack(Vector3 pos)
     {
-        // Radius is the saved AirStrikeUpdate level plus 7. Damage falls from 200 + radius*50 at
-        // the centre to 200 at the edge: at level 3 the radius is 10, and a tank 4 away takes 200
-        // + 6*50 = 500.
-        float shotUpdateDamage = PlayerPrefs.GetInt("AirStrikeUpdate") + 7;
+        // Radius is 7 plus a tenth of the saved LoadDatas13 level. Damage falls from 200 + radius*50
+        // at the centre to 200 at the edge: at level 30 the radius is 10, and a tank 4 away takes
+        // 200 + 6*50 = 500.
+        float shotUpdateDamage = PlayerPrefs.GetInt("LoadDatas13") / 10f + 7;
         int hit = 0;
         for (int i = 0; i < tanks.Count; i++)
         {
@@ -536,9 +536,9 @@ public class Spawner : MonoBehaviour
 
     public void FugasShot(Vector3 pos)
     {
-        // Radius is FugasShotUpdate plus 2. Damage is BulletDamage minus 20 per unit inside the
-        // radius: with radius 4 and distance 1, a tank takes BulletDamage - 60.
-        float shotUpdateDamage = PlayerPrefs.GetInt("FugasShotUpdate") + 2f;
+        // Radius is 2 plus a twentieth of the saved LoadDatas15 level. Damage is BulletDamage minus
+        // 20 per unit inside the radius: with radius 3 and distance 1, a tank takes BulletDamage - 40.
+        float shotUpdateDamage = PlayerPrefs.GetInt("LoadDatas15") / 20f + 2f;
         int hit = 0;
         for (int i = 0; i < tanks.Count; i++)
         {
@@ -580,11 +580,11 @@ public class Spawner : MonoBehaviour
 
     /// <summary>
     /// Each tank is tested against every impact point. A tank within 7 of several points is hit and
-    /// counted once per point, for 150 + LoadDatas19 each.
+    /// counted once per point, for 150 + 5 * LoadDatas24 each.
     /// </summary>
     public void KatShot(Vector3[] pos)
     {
-        int strikeUpgrade = PlayerPrefs.GetInt("LoadDatas19"); // загруженное улучшение
+        int strikeUpgrade = PlayerPrefs.GetInt("LoadDatas24") * 5; // загруженное улучшение
         int hit = 0;
         for (int i = 0; i < tanks.Count; i++)
         {

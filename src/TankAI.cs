@@ -194,6 +194,7 @@ public class TankAI : MonoBehaviour
         {
             info.gameObject.SetActive(true);
             info.sprite = repair;
+            lGuslo = true;
             t = 15;
             direction = 5;
             move = false;
@@ -205,6 +206,7 @@ public class TankAI : MonoBehaviour
     {
         info.gameObject.SetActive(false);
         info.sprite = null;
+        lGuslo = false;
         move = true;
     }
 
@@ -518,6 +520,7 @@ public class TankAI : MonoBehaviour
         info.gameObject.SetActive(false);
         tankHP = maxHp;
         attack = false;
+        lGuslo = false;
         // Moves the pooled object 100 units along -x, which keeps it away from the waypoint and
         // finish checks that compare x positions.
         transform.position -= Vector3.right * 100;

@@ -1,0 +1,1 @@
+9到11级开放了新地图！*https://news.example/maps

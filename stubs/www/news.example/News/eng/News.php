@@ -1,0 +1,1 @@
+New maps are open at levels 9 to 11!*https://news.example/maps

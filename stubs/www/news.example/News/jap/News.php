@@ -1,0 +1,1 @@
+レベル9〜11で新しいマップが開放！*https://news.example/maps

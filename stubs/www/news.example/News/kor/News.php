@@ -1,0 +1,1 @@
+레벨 9~11에서 새 지도가 열렸습니다!*https://news.example/maps

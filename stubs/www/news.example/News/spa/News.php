@@ -1,0 +1,1 @@
+¡Nuevos mapas abiertos en los niveles 9 a 11!*https://news.example/maps
