@@ -281,6 +281,7 @@ namespace StandIn
             var map = new Dictionary<Object, Object>();
             var sourceGo = original is Component ? ((Component)original).gameObject : (GameObject)original;
             var copy = CloneStructure(sourceGo, null, map);
+            copy.name = sourceGo.name + "(Clone)";
             foreach (var pair in map.ToList())
                 if (pair.Key is Component) CopyFields((Component)pair.Key, (Component)pair.Value, map);
             copy.transform.localPosition = sourceGo.transform.position;
