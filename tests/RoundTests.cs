@@ -1,0 +1,153 @@
+using System.Linq;
+using StandIn;
+using UnityEngine;
+using Xunit;
+
+public class RoundTests
+{
+    static TankAI StandingTank(Game g, float maxSeconds = 120)
+    {
+        for (float t = 0; t < maxSeconds; t += 0.5f)
+        {
+            var tank = Game.All<TankAI>().FirstOrDefault(a => a.transform.position.x > 14 && !Game.Get<bool>(a, "move"));
+            if (tank != null) return tank;
+            g.Wait(0.5f);
+        }
+        return null;
+    }
+
+    // Fires at the point when the gun is loaded and returns the message the hit shows.
+    static string ShootAt(Game g, Vector3 point)
+    {
+        g.AimAt(point);
+        for (int i = 0; i < 50 && !Game.Get<bool>(g.Scene.Gun, "Ready"); i++) g.Wait(0.1f);
+        g.Do("GunScript.Shot").Wait(0.3f);
+        return Game.Text("MessageText");
+    }
+
+    [Fact]
+    public void TutorialAdvancesStageByStageThenTheRoundStarts()
+    {
+        var g = new Game().Do("Menu.StartPlay").Wait(2);
+        Assert.Equal("Commander! Enemy tanks are coming. Let me show you the gun.", Game.Text("CaptainText"));
+        g.Do("Learning.TestStages", "touch 40 0").Wait(0.2f);
+        Assert.Equal("Good. Now press Fire.", Game.Text("CaptainText"));
+        g.Do("GunScript.Shot");
+        Assert.StartsWith("Press the scope button", Game.Text("CaptainText"));
+        g.Do("GunScript.Switchcam", "GunScript.Switchcam", "GunScript.ShowSideMenu");
+        Assert.StartsWith("Support needs charges", Game.Text("CaptainText"));
+        g.Do("Learning.TestStages", "Learning.TestStages");
+        Assert.Equal("Ready! Hold the line!", Game.Text("CaptainText"));
+        Assert.Empty(g.Scene.Spawner.tanks);
+        g.Wait(4.5f);
+        Assert.Equal(2, Game.Pref("FirstRun"));
+        Assert.Single(g.Scene.Spawner.tanks);
+        Assert.True(Game.Get<Learning>(g.Scene.Gun, "myLearn") == null);
+
+        g = new Game().Do("Menu.StartPlay", "Learning.Skip");
+        Assert.Equal(2, Game.Pref("FirstRun"));
+        Assert.Single(g.Scene.Spawner.tanks);
+        g = new Game(keep: true).Do("Menu.StartPlay");
+        Assert.Single(g.Scene.Spawner.tanks);
+        Assert.Equal("100", Game.Text("HPText"));
+    }
+
+    [Fact]
+    public void ShellsHitHullTurretAndTrackAndKillLeavesAWreck()
+    {
+        var g = Game.Round();
+        g.Do("touch 40 0").Wait(0.1f);
+        Assert.InRange(g.Scene.Gun.transform.localEulerAngles.y, 4.7f, 4.9f);
+        var tank = StandingTank(g);
+        Vector3 p = tank.transform.position;
+        g.Do("GunScript.ChangeBullet 2", "GunScript.ChangeBullet 2");
+        Assert.Equal("Turret hit!", ShootAt(g, p + new Vector3(0, 1.6f, 0)));
+        Assert.Equal("Track hit!", ShootAt(g, p + new Vector3(0, 0.4f, 1.25f)));
+        Assert.Equal("Hull hit!", ShootAt(g, p + new Vector3(0, 0.8f, 0)));
+        Assert.Equal(1, g.Scene.Gun.killedAtRound);
+        Assert.Single(Game.All<DeathTank>());
+        Assert.Equal(7, Game.Pref("LoadDatas1"));
+        g.Do("GunScript.ChangeBullet 0", "GunScript.ChangeBullet 0");
+        var messages = Enumerable.Range(0, 20).Select(i =>
+        {
+            var target = StandingTank(g);
+            return target == null ? null : ShootAt(g, target.transform.position + new Vector3(0, 0.8f, 0));
+        }).ToList();
+        Assert.Contains("Hull hit!", messages);
+        Assert.Contains("Ricochet!", messages);
+        Assert.Contains("No penetration!", messages);
+        g.Do("GunScript.Switchcam");
+        Assert.True(Game.Get<Camera>(g.Scene.Gun, "scopeCam").gameObject.activeSelf);
+        g.Do("GunScript.Switchcam");
+        Assert.True(Game.Get<Camera>(g.Scene.Gun, "myCam").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void FugasBlastFellsTreesAndHurtsTanksAndEmptyStockFallsBackToStandard()
+    {
+        var g = Game.Round().Do("GunScript.ChangeBullet 1", "GunScript.ChangeBullet 1");
+        var tree = Game.All<TreeControll>().Single(t => t.name == "Tree8");
+        Assert.Equal("Missed: ground", ShootAt(g, tree.transform.position + Vector3.up));
+        Assert.NotNull(tree.GetComponent<Rigidbody>());
+        Assert.Equal(9, Game.Pref("LoadDatas0"));
+        var tank = StandingTank(g);
+        int hp = Game.Get<int>(tank, "tankHP");
+        Assert.Equal("Hit!", ShootAt(g, tank.transform.position + new Vector3(0, 0.8f, 0)));
+        Assert.True(Game.Get<int>(tank, "tankHP") < hp || g.Scene.Gun.killedAtRound == 1);
+        g.Scene.Menu.LoadDatas[0] = 1;
+        ShootAt(g, tank.transform.position + new Vector3(0, 0.8f, 0));
+        Assert.Equal(0, Game.Pref("LoadDatas0"));
+        Assert.Equal(0, Game.Get<int>(g.Scene.Gun, "BulletType"));
+        g.Do("GunScript.ChangeBullet 1");
+        Assert.Equal(0, Game.Get<int>(g.Scene.Gun, "nextBullet"));
+    }
+
+    [Fact]
+    public void AirStrikeHitsTanksAroundTheTappedPointAfterItsDelay()
+    {
+        var g = Game.Round();
+        var tank = StandingTank(g);
+        g.Do("GunScript.TopDownCam");
+        Assert.False(g.Scene.Menu.gameMenu.activeSelf);
+        Assert.Equal(2, Game.Pref("LoadDatas2"));
+        Game.Get<Camera>(g.Scene.Gun, "topDownCam").transform.position = tank.transform.position + Vector3.up * 90;
+        g.Do("tap 640 360");
+        Assert.True(g.Scene.Menu.gameMenu.activeSelf);
+        Assert.Single(Game.All<AirStrike>());
+        g.Wait(9.5f);
+        Assert.Equal(0, g.Scene.Gun.killedAtRound);
+        g.Wait(0.5f);
+        Assert.Equal(1, g.Scene.Gun.killedAtRound);
+        Assert.Equal("Tanks destroyed: 1", Game.Text("MessageText"));
+        g.Do("GunScript.TopDownCam");
+        Assert.True(g.Scene.Menu.gameMenu.activeSelf);
+    }
+
+    [Fact]
+    public void RocketSalvoLandsOnTheRouteAndHurtsTanksNearIt()
+    {
+        var g = Game.Round().Wait(12).Do("GunScript.KatAttack");
+        Assert.Equal(0, Game.Pref("LoadDatas22"));
+        Assert.Single(Game.All<Katusha_Controller>());
+        g.Wait(10);
+        Assert.Contains("Send Pos", g.Messages);
+        Assert.Equal(1, g.Scene.Gun.killedAtRound);
+        g.Wait(2);
+        Assert.Empty(Game.All<Katusha_Controller>());
+    }
+
+    [Fact]
+    public void AlliedT34DrivesOutFindsAnEnemyAndShootsIt()
+    {
+        var g = Game.Round().Wait(38).Do("GunScript.initT34");
+        Assert.Equal(2, Game.Pref("LoadDatas18"));
+        var t34 = Game.All<T34>().Single();
+        float x = t34.transform.position.x;
+        var tank = Game.All<TankAI>().First();
+        g.Wait(15);
+        Assert.True(t34.transform.position.x < x);
+        Assert.True(Game.Get<int>(tank, "tankHP") < 100 || g.Scene.Gun.killedAtRound == 1);
+        g.Do("GunScript.initT34");
+        Assert.Equal(2, Game.Pref("LoadDatas18"));
+    }
+}
