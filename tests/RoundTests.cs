@@ -150,4 +150,98 @@ public class RoundTests
         g.Do("GunScript.initT34");
         Assert.Equal(2, Game.Pref("LoadDatas18"));
     }
+
+    [Fact]
+    public void EnemyFireAndTheFinishKillTheGunWhichRevivesForVideoOrGoldOrTheRoundEnds()
+    {
+        var g = Game.Round();
+        for (int i = 0; i < 120 && Game.Text("HPText") == "100"; i++) g.Wait(1);
+        Assert.InRange(int.Parse(Game.Text("HPText")), 1, 99);
+        var tank = Game.All<TankAI>().First();
+        tank.transform.position = g.Scene.Spawner.finishPos;
+        for (int i = 0; i < 30 && !g.Scene.Menu.halfEndGameMenu.activeSelf; i++) g.Wait(0.5f);
+        Assert.True(g.Scene.Menu.halfEndGameMenu.activeSelf);
+        Assert.Equal("x1", Game.Text("PayCount"));
+        g.Wait(1);
+        Assert.Equal("3", Game.Text("Countdown"));
+        g.Do("GunScript.PayToContinie false");
+        Assert.Equal("100", Game.Text("HPText"));
+        Assert.Equal(0, g.Scene.Gun.GetGameStage);
+        Assert.False(tank.gameObject.activeSelf);
+
+        PlayerPrefs.SetInt("LoadDatas19", 3);
+        g.Do("GunScript.PlayerTakeDmg 1000", "GunScript.PayToContinie false");
+        Assert.Contains("the button is locked", g.Messages);
+        g.Do("GunScript.PayToContinie true");
+        Assert.Equal(1, Game.Pref("LoadDatas19"));
+        Assert.Equal(0, g.Scene.Gun.GetGameStage);
+
+        g.Do("GunScript.PlayerTakeDmg 1000", "GunScript.PayToContinie true");
+        Assert.Equal(1, Game.Pref("LoadDatas19"));
+        Assert.Equal(2, g.Messages.Split("the button is locked").Length - 1);
+        g.Wait(6.5f);
+        Assert.Equal(2, g.Scene.Gun.GetGameStage);
+        Assert.True(g.Scene.Menu.endGameMenu.activeSelf);
+        Assert.Equal("Your gun is destroyed!", Game.Text("MessageText"));
+    }
+
+    [Fact]
+    public void RoundEndGivesExperienceLevelScoreAndPrizeThenRestartsOrReturnsToMenu()
+    {
+        var g = Game.Round().Wait(3);
+        g.Do("GunScript.PlayerTakeDmg 1000").Wait(6.5f);
+        Assert.True(g.Scene.Menu.endGameMenu.activeSelf);
+        Assert.Contains("[GameService] score Kills 0", g.Messages);
+        Assert.Equal("0 exp", Game.Text("Score"));
+        g.Wait(0.5f);
+        Assert.Equal(1, Game.Pref("PlayerLevel"));
+        g.Do("GunScript.EndGameMenu");
+        Assert.NotEmpty(Game.Text("PrizeText"));
+        g.Wait(5.1f);
+        Assert.Empty(Game.All<Box>());
+        Assert.True(g.Scene.Menu.endGameButtons.activeSelf);
+        g.Do("GunScript.RestartGame");
+        Assert.False(g.Scene.Menu.endGameMenu.activeSelf);
+        Assert.Equal("100", Game.Text("HPText"));
+        Assert.Single(Game.All<TankAI>());
+
+        g.Do("Menu.Pause", "GunScript.EndGameAndGatPriz", "GunScript.EndGameFin").Wait(0.3f);
+        Assert.Equal("You surrendered", Game.Text("MessageText"));
+        Assert.True(g.Scene.Menu.endGameMenu.activeSelf);
+        Assert.Empty(Game.All<TankAI>());
+        g.Do("GunScript.MainMenu");
+        Assert.True(g.Scene.Menu.mainMenu.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+    }
+
+    [Fact]
+    public void ScenerySoldiersCasingsAndFlashesRunAndTreesStandAgainAfterTheRound()
+    {
+        var g = Game.Round();
+        var tree = Game.All<TreeControll>().Single(t => t.name == "Tree8");
+        ShootAt(g, tree.transform.position + Vector3.up);
+        Assert.Equal("Tree down", Game.Text("MessageText"));
+        Assert.Equal("Untagged", tree.tag);
+        Assert.NotEmpty(Game.All<Gilza>());
+        Assert.NotEmpty(Game.All<LightControll>());
+        g.Wait(1);
+        Assert.Empty(Game.All<LightControll>());
+        var soldier = Game.All<Soldier_Controller>().Single().GetComponent<Animator>();
+        bool acted = false;
+        for (int i = 0; i < 180 && !acted; i++)
+        {
+            g.Wait(1f / 30);
+            acted = soldier.GetInteger("Stage") != 0;
+        }
+        Assert.True(acted);
+        bool felledByTank = false;
+        for (int i = 0; i < 120 && !felledByTank; i++)
+        {
+            g.Wait(0.5f);
+            felledByTank = Game.All<TreeControll>().Any(t => t != tree && Game.Get<float>(t, "t") > 0);
+        }
+        Assert.True(felledByTank);
+        g.Do("GunScript.EndGameFin").Wait(0.1f);
+        Assert.Equal("Tree", tree.tag);
+    }
 }
