@@ -5,26 +5,6 @@ using Xunit;
 
 public class RoundTests
 {
-    static TankAI StandingTank(Game g, float maxSeconds = 120)
-    {
-        for (float t = 0; t < maxSeconds; t += 0.5f)
-        {
-            var tank = Game.All<TankAI>().FirstOrDefault(a => a.transform.position.x > 14 && !Game.Get<bool>(a, "move"));
-            if (tank != null) return tank;
-            g.Wait(0.5f);
-        }
-        return null;
-    }
-
-    // Fires at the point when the gun is loaded and returns the message the hit shows.
-    static string ShootAt(Game g, Vector3 point)
-    {
-        g.AimAt(point);
-        for (int i = 0; i < 50 && !Game.Get<bool>(g.Scene.Gun, "Ready"); i++) g.Wait(0.1f);
-        g.Do("GunScript.Shot").Wait(0.3f);
-        return Game.Text("MessageText");
-    }
-
     [Fact]
     public void TutorialAdvancesStageByStageThenTheRoundStarts()
     {
@@ -58,20 +38,20 @@ public class RoundTests
         var g = Game.Round();
         g.Do("touch 40 0").Wait(0.1f);
         Assert.InRange(g.Scene.Gun.transform.localEulerAngles.y, 4.7f, 4.9f);
-        var tank = StandingTank(g);
+        var tank = g.StandingTank();
         Vector3 p = tank.transform.position;
         g.Do("GunScript.ChangeBullet 2", "GunScript.ChangeBullet 2");
-        Assert.Equal("Turret hit!", ShootAt(g, p + new Vector3(0, 1.6f, 0)));
-        Assert.Equal("Track hit!", ShootAt(g, p + new Vector3(0, 0.4f, 1.25f)));
-        Assert.Equal("Hull hit!", ShootAt(g, p + new Vector3(0, 0.8f, 0)));
+        Assert.Equal("Turret hit!", g.ShootAt(p + new Vector3(0, 1.6f, 0)));
+        Assert.Equal("Track hit!", g.ShootAt(p + new Vector3(0, 0.4f, 1.25f)));
+        Assert.Equal("Hull hit!", g.ShootAt(p + new Vector3(0, 0.8f, 0)));
         Assert.Equal(1, g.Scene.Gun.killedAtRound);
         Assert.Single(Game.All<DeathTank>());
         Assert.Equal(7, Game.Pref("LoadDatas1"));
         g.Do("GunScript.ChangeBullet 0", "GunScript.ChangeBullet 0");
         var messages = Enumerable.Range(0, 20).Select(i =>
         {
-            var target = StandingTank(g);
-            return target == null ? null : ShootAt(g, target.transform.position + new Vector3(0, 0.8f, 0));
+            var target = g.StandingTank();
+            return target == null ? null : g.ShootAt(target.transform.position + new Vector3(0, 0.8f, 0));
         }).ToList();
         Assert.Contains("Hull hit!", messages);
         Assert.Contains("Ricochet!", messages);
@@ -87,15 +67,15 @@ public class RoundTests
     {
         var g = Game.Round().Do("GunScript.ChangeBullet 1", "GunScript.ChangeBullet 1");
         var tree = Game.All<TreeControll>().Single(t => t.name == "Tree8");
-        Assert.Equal("Missed: ground", ShootAt(g, tree.transform.position + Vector3.up));
+        Assert.Equal("Missed: ground", g.ShootAt(tree.transform.position + Vector3.up));
         Assert.NotNull(tree.GetComponent<Rigidbody>());
         Assert.Equal(9, Game.Pref("LoadDatas0"));
-        var tank = StandingTank(g);
+        var tank = g.StandingTank();
         int hp = Game.Get<int>(tank, "tankHP");
-        Assert.Equal("Hit!", ShootAt(g, tank.transform.position + new Vector3(0, 0.8f, 0)));
+        Assert.Equal("Hit!", g.ShootAt(tank.transform.position + new Vector3(0, 0.8f, 0)));
         Assert.True(Game.Get<int>(tank, "tankHP") < hp || g.Scene.Gun.killedAtRound == 1);
         g.Scene.Menu.LoadDatas[0] = 1;
-        ShootAt(g, tank.transform.position + new Vector3(0, 0.8f, 0));
+        g.ShootAt(tank.transform.position + new Vector3(0, 0.8f, 0));
         Assert.Equal(0, Game.Pref("LoadDatas0"));
         Assert.Equal(0, Game.Get<int>(g.Scene.Gun, "BulletType"));
         g.Do("GunScript.ChangeBullet 1");
@@ -106,7 +86,7 @@ public class RoundTests
     public void AirStrikeHitsTanksAroundTheTappedPointAfterItsDelay()
     {
         var g = Game.Round();
-        var tank = StandingTank(g);
+        var tank = g.StandingTank();
         g.Do("GunScript.TopDownCam");
         Assert.False(g.Scene.Menu.gameMenu.activeSelf);
         Assert.Equal(2, Game.Pref("LoadDatas2"));
@@ -219,7 +199,7 @@ public class RoundTests
     {
         var g = Game.Round();
         var tree = Game.All<TreeControll>().Single(t => t.name == "Tree8");
-        ShootAt(g, tree.transform.position + Vector3.up);
+        g.ShootAt(tree.transform.position + Vector3.up);
         Assert.Equal("Tree down", Game.Text("MessageText"));
         Assert.Equal("Untagged", tree.tag);
         Assert.NotEmpty(Game.All<Gilza>());
