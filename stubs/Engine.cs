@@ -53,7 +53,7 @@ namespace StandIn
 
         public static void Touch(float dx, float dy)
         {
-            Input.touches.Add(new Touch { deltaPosition = new Vector2(dx, dy), position = new Vector2(Screen.width / 2f, Screen.height / 2f), phase = TouchPhase.Moved });
+            Input.touches.Add(new Touch { deltaPosition = new Vector2(dx, dy) });
         }
 
         public static void Tap(float x, float y)
@@ -373,7 +373,7 @@ namespace StandIn
             foreach (var rb in bodies.ToList())
             {
                 if (rb.destroyed || !rb.gameObject.activeInHierarchy) continue;
-                if (rb.useGravity) rb.velocity += new Vector3(0, -9.81f, 0) * dt;
+                rb.velocity += new Vector3(0, -9.81f, 0) * dt;
                 Vector3 from = rb.transform.position, to = from + rb.velocity * dt;
                 float t;
                 var box = Physics.Cast(from, to, rb.gameObject, out t);

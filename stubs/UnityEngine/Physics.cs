@@ -49,7 +49,6 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public float mass = 1f;
-        public bool useGravity = true;
 
         public void AddForce(Vector3 force, ForceMode mode)
         {

@@ -19,14 +19,9 @@ namespace UnityEngine
 
     public enum KeyCode { None, Escape, Mouse0 }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
     public struct Touch
     {
-        public int fingerId;
-        public Vector2 position;
         public Vector2 deltaPosition;
-        public TouchPhase phase;
     }
 
     // Fed by the host for one frame: touches, key-downs and the mouse position.
@@ -184,7 +179,6 @@ namespace UnityEngine
         [NonSerialized] internal readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public void SetInteger(string name, int value) { parameters[name] = value; }
-        public bool GetBool(string name) { object v; return parameters.TryGetValue(name, out v) && (bool)v; }
         public int GetInteger(string name) { object v; return parameters.TryGetValue(name, out v) ? (int)v : 0; }
     }
 
