@@ -224,4 +224,22 @@ public class RoundTests
         g.Do("GunScript.EndGameFin").Wait(0.1f);
         Assert.Equal("Tree", tree.tag);
     }
+
+    [Fact]
+    public void TrackHitsHaltMovingTanksUntilRepairedAndFourAtOnceCompleteQuestSeven()
+    {
+        new Game();
+        PlayerPrefs.SetInt("FirstRun", 2);
+        PlayerPrefs.SetInt("Quests0", 7);
+        var g = new Game(keep: true).Do("Menu.StartPlay").Wait(40);
+        var tanks = Game.All<TankAI>();
+        Assert.Equal(4, tanks.Length);
+        foreach (var tank in tanks) Game.Get<PartsControll>(tank, "lGc").SetState();
+        Assert.All(tanks, t => Assert.True(t.lGuslo));
+        g.Wait(2.1f);
+        Assert.Equal(5, Game.Pref("LoadDatas19"));
+        Assert.Equal(0, Game.Pref("Quests0"));
+        g.Wait(13);
+        Assert.All(tanks, t => Assert.False(t.lGuslo));
+    }
 }
