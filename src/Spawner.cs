@@ -470,8 +470,8 @@ public class Spawner : MonoBehaviour
     public void AirAttack(Vector3 pos)
     {
         // Radius is 7 plus a tenth of the saved LoadDatas13 level. Damage falls from 200 + radius*50
-        // at the centre to 200 at the edge: at level 30 the radius is 10, and a tank 4 away takes
-        // 200 + 6*50 = 500.
+        // at the centre to 200 at the edge: at level 20 the radius is 9, and a tank 4 away takes
+        // 200 + 5*50 = 450.
         float shotUpdateDamage = PlayerPrefs.GetInt("LoadDatas13") / 10f + 7;
         int hit = 0;
         for (int i = 0; i < tanks.Count; i++)

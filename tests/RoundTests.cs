@@ -242,4 +242,22 @@ public class RoundTests
         g.Wait(13);
         Assert.All(tanks, t => Assert.False(t.lGuslo));
     }
+
+    [Fact]
+    public void ShopUpgradesWidenTheAirStrikeAndFugasAndStrengthenTheSalvo()
+    {
+        var g = Game.Round().Wait(20);
+        var spawner = g.Scene.Spawner;
+        var tank = Game.All<TankAI>().First();
+        PlayerPrefs.SetInt("LoadDatas15", 20);
+        spawner.FugasShot(tank.transform.position + new Vector3(2.8f, 0, 0));
+        Assert.Equal("Hit!", Game.Text("MessageText"));
+        PlayerPrefs.SetInt("LoadDatas24", 10);
+        spawner.KatShot(new[] { tank.transform.position + new Vector3(6.5f, 0, 0) });
+        Assert.Contains("Dmg: 200", g.Messages);
+        PlayerPrefs.SetInt("LoadDatas13", 20);
+        tank = Game.All<TankAI>().First(t => t.gameObject.activeSelf);
+        spawner.AirAttack(tank.transform.position + new Vector3(8.5f, 0, 0));
+        Assert.Equal("Tanks destroyed: 1", Game.Text("MessageText"));
+    }
 }
