@@ -96,6 +96,7 @@ public class RoundTests
         Assert.Single(Game.All<AirStrike>());
         g.Wait(9.5f);
         Assert.Equal(0, g.Scene.Gun.killedAtRound);
+        Assert.NotEmpty(Game.All<Bomb>());
         g.Wait(0.5f);
         Assert.Equal(1, g.Scene.Gun.killedAtRound);
         Assert.Equal("Tanks destroyed: 1", Game.Text("MessageText"));
