@@ -8,7 +8,7 @@ using StandIn;
 
 namespace UnityEngine
 {
-    public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+    public enum ForceMode { Impulse }
 
     public class Collider : Component { }
 
@@ -50,17 +50,7 @@ namespace UnityEngine
         public Vector3 velocity;
         public float mass = 1f;
 
-        public void AddForce(Vector3 force, ForceMode mode)
-        {
-            float dt = Time.deltaTime;
-            switch (mode)
-            {
-                case ForceMode.Force: velocity += force * dt / mass; break;
-                case ForceMode.Acceleration: velocity += force * dt; break;
-                case ForceMode.Impulse: velocity += force / mass; break;
-                default: velocity += force; break;
-            }
-        }
+        public void AddForce(Vector3 force, ForceMode mode) { velocity += force / mass; }
 
         // Rotation is not simulated.
         public void AddTorque(Vector3 torque, ForceMode mode) { }

@@ -102,7 +102,7 @@ namespace UnityEngine
         public static int GetInt(string key, int defaultValue = 0)
         {
             string v;
-            return Values.TryGetValue(key, out v) ? (int)float.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
+            return Values.TryGetValue(key, out v) ? int.Parse(v, CultureInfo.InvariantCulture) : defaultValue;
         }
 
         public static float GetFloat(string key, float defaultValue = 0f)
