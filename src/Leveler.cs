@@ -40,7 +40,8 @@ public class Leveler : MonoBehaviour
             level++;
             PlayerPrefs.SetInt("PlayerLevel", level);
             exp -= expNeed;
-            
+            PlayerPrefs.SetFloat("PlayerExp", exp);
+            UpdateGUI();
         }
         timer += Time.deltaTime * 0.1f;
         // Lerp with a growing factor eases the bar and reaches the target after about 10 seconds.

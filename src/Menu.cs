@@ -487,13 +487,13 @@ public class Menu : MonoBehaviour
         slots[13].have.text = LoadDatas[18].ToString();
 
         slots[14].price.text = "x" + (LoadDatas[20] + 1) * 3 * (LoadDatas[20] + 1);
-        if (LoadDatas[20] == 20)
+        if (LoadDatas[20] >= 5)
         {
             slots[14].price.text = "---";
         }
         slots[14].have.text = LoadDatas[20].ToString();
         slots[15].price.text = "x" + (LoadDatas[21] + 1) * 3 * (LoadDatas[21] + 1);
-        if (LoadDatas[21] == 20)
+        if (LoadDatas[21] >= 5)
         {
             slots[15].price.text = "---";
         }
@@ -1156,6 +1156,11 @@ public class Menu : MonoBehaviour
         WWW getCodesFromServers = new WWW("http://codes.example/CodesOmg.php");
         yield return getCodesFromServers;
         string[] codesFrServ = getCodesFromServers.text.Split(':');
+        if (!string.IsNullOrEmpty(getCodesFromServers.error))
+        {
+            codesFrServ = new string[0];
+            this.codeBonusInfo.text = "Connection error!";
+        }
         for (int i = 0; i < codesFrServ.Length; i++)
         {
             if (code == codesFrServ[i])
@@ -1201,8 +1206,8 @@ public class Menu : MonoBehaviour
             case 3: gold_own += 1000; break;
             default: codeBonusInfo.text = "Error!"; break;
         }
-        this.UpdateMoney();
         PlayerPrefs.SetInt("LoadDatas19", gold_own);
+        this.UpdateMoney();
     }
     #endregion
 }

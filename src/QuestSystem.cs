@@ -9,19 +9,20 @@ public class QuestSystem : MonoBehaviour
     private int[] questPay;
 
     /// <summary>
-    /// Picks a quest number in 1..11, because Random.Range excludes 12. Each match with an active
-    /// quest rerolls once.
+    /// Picks a quest number in 1..11, because Random.Range excludes 12. A match with an active
+    /// quest rerolls and checks every active quest again.
     /// </summary>
     public int AddQuest(int[] questActive)
     {
         int n = Random.Range(1, 12);
 
-        foreach (int q in questActive)
+        for (int i = 0; i < questActive.Length; i++)
         {
 
-            if (n == q)
+            if (n == questActive[i])
             {
                 n = Random.Range(1, 12);
+                i = -1;
                 continue;
 
             }

@@ -193,6 +193,14 @@ public class RoundTests
         g.Do("GunScript.MainMenu");
         Assert.True(g.Scene.Menu.mainMenu.activeSelf);
         Assert.Equal(1f, Time.timeScale);
+
+        // 350 experience at level 1: 100 reach level 2, 200 more reach level 3, 50 are left.
+        PlayerPrefs.SetInt("PlayerLevel", 1);
+        PlayerPrefs.SetFloat("PlayerExp", 350);
+        g.Do("Menu.StartPlay").Wait(1).Do("GunScript.PlayerTakeDmg 1000").Wait(7);
+        Assert.Equal(3, Game.Pref("PlayerLevel"));
+        Assert.Equal(50f, PlayerPrefs.GetFloat("PlayerExp"));
+        Assert.Equal("3", Game.Text("Level"));
     }
 
     [Fact]

@@ -30,6 +30,17 @@ public class RulesTests
     }
 
     [Fact]
+    public void NewQuestIsNeverOneAlreadyActive()
+    {
+        var quests = Game.Get<QuestSystem>(new Game().Scene.Gps, "questSystem");
+        for (int seed = 0; seed < 300; seed++)
+        {
+            Random.InitState(seed);
+            Assert.DoesNotContain(quests.AddQuest(new[] { 5, 6, 0 }), new[] { 5, 6 });
+        }
+    }
+
+    [Fact]
     public void DailyRewardOnlyOnALaterDate()
     {
         PlayerPrefs.DeleteAll();

@@ -102,6 +102,20 @@ public class ServiceTests
         Assert.Equal(100, Game.Pref("LoadDatas19"));
         g.Wait(2);
         Assert.Equal("", Game.Text("CodeInfo"));
+
+        // With the server out of reach, even an empty code field pays nothing.
+        Environment.SetEnvironmentVariable("WWW_ROOT", Path.GetTempPath());
+        try
+        {
+            new Game().Do("Menu.ShowSettings", "Menu.LoadCodes").Wait(0.1f);
+            Assert.Equal("Connection error!", Game.Text("CodeInfo"));
+            Assert.Equal(0, Game.Pref("LoadDatas19"));
+            Assert.Equal(0, Game.Pref("PlayerLevel"));
+        }
+        finally
+        {
+            Environment.SetEnvironmentVariable("WWW_ROOT", null);
+        }
     }
 
     [Fact]

@@ -147,6 +147,7 @@ namespace UnityEngine
     {
         public string text { get; private set; }
         public Texture2D texture { get; private set; }
+        public string error { get; private set; }
 
         public WWW(string url)
         {
@@ -155,6 +156,7 @@ namespace UnityEngine
             bool found = File.Exists(file);
             text = found ? File.ReadAllText(file) : "";
             texture = found ? new Texture2D() : null;
+            error = found ? null : "not found: " + url;
         }
     }
 
