@@ -37,6 +37,7 @@ public class BulletEnemy : MonoBehaviour
                 // Hits on the player go through the gun script, with damage set by SetDmg before
                 // firing.
                 myGs.PlayerTakeDmg(dmg);
+                used = true;
                 e = FastPoolManager.GetPool(2002).FastInstantiate();
                 e.transform.position = hit;
                 e.transform.eulerAngles = Vector3.left * 90f;
@@ -63,6 +64,7 @@ public class BulletEnemy : MonoBehaviour
                     e.transform.eulerAngles = Vector3.left * 90f;
 
                     collision.gameObject.GetComponent<T34>().ShowMinusHP(dmg);
+                    used = true;
 
                     Destroy(gameObject);
                 }
@@ -87,6 +89,7 @@ public class BulletEnemy : MonoBehaviour
                     // Turret hits pass the damage to the part controller. Hull hits go to T34
                     // itself.
                     collision.gameObject.GetComponent<PartControllT34>().SetState(dmg);
+                    used = true;
 
                     Destroy(gameObject);
                 }

@@ -289,9 +289,11 @@ public class GunScript : MonoBehaviour
             case ShowResult.Skipped:
                 // Stage 2 is the end-game stage. Update then runs the one-time end-of-round
                 // sequence.
+                Time.timeScale = 1;
                 gameStage = 2;
                 break;
             case ShowResult.Failed:
+                Time.timeScale = 1;
                 gameStage = 2;
                 break;
         }

@@ -62,6 +62,7 @@ public class LampControll : MonoBehaviour
             if (myLight == null)
             {
                 myLight = myLamp.gameObject.AddComponent<Light>();
+                myLight.bounceIntensity = 0f;
             }
         }
         crashed = false;

@@ -476,7 +476,7 @@ public class Spawner : MonoBehaviour
         int hit = 0;
         for (int i = 0; i < tanks.Count; i++)
         {
-            if (tanks[i] != null)
+            if (tanks[i] != null && tanks[i].activeSelf)
             {
                 float dist = Vector3.Distance(tanks[i].transform.position, pos);
                 if (dist < shotUpdateDamage)
@@ -542,7 +542,7 @@ public class Spawner : MonoBehaviour
         int hit = 0;
         for (int i = 0; i < tanks.Count; i++)
         {
-            if (tanks[i] != null)
+            if (tanks[i] != null && tanks[i].activeSelf)
             {
                 float dist = Vector3.Distance(tanks[i].transform.position, pos);
                 if (dist < shotUpdateDamage)
@@ -588,7 +588,7 @@ public class Spawner : MonoBehaviour
         int hit = 0;
         for (int i = 0; i < tanks.Count; i++)
         {
-            if (tanks[i] != null)
+            if (tanks[i] != null && tanks[i].activeSelf)
             {
                 foreach (Vector3 v in pos)
                 {
@@ -638,7 +638,7 @@ public class Spawner : MonoBehaviour
             {
                 if (tanks[i] == null)
                 {
-                    tanks.RemoveAt(i);
+                    tanks.RemoveAt(i--);
                 }
             }
             int tankType;
@@ -681,7 +681,7 @@ public class Spawner : MonoBehaviour
         yield return new WaitForSeconds(1f);
         for (int i = 0; i < tanks.Count; i++)
         {
-            if ((tanks[i] != null) && (Vector3.Distance(tanks[i].transform.position, finishTransform.position) < 2))
+            if ((tanks[i] != null) && tanks[i].activeSelf && (Vector3.Distance(tanks[i].transform.position, finishTransform.position) < 2))
             {
                 myGun.PlayerTakeDmg(1000);
                 yield return new WaitForSeconds(0.2f);

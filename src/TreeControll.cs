@@ -56,6 +56,10 @@ public class TreeControll : MonoBehaviour
 
 	public void Restart ()
 	{
+		if (GetComponent <Rigidbody> () != null)
+			Destroy (GetComponent <Rigidbody> ());
+		Death = false;
+		t = 0;
 		transform.localPosition = pos;
 		transform.localEulerAngles = euEl;
 		gameObject.tag = "Tree";

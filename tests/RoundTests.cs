@@ -1,6 +1,7 @@
 using System.Linq;
 using StandIn;
 using UnityEngine;
+using UnityEngine.Advertisements;
 using Xunit;
 
 public class RoundTests
@@ -100,6 +101,9 @@ public class RoundTests
         g.Wait(0.5f);
         Assert.Equal(1, g.Scene.Gun.killedAtRound);
         Assert.Equal("Tanks destroyed: 1", Game.Text("MessageText"));
+        // The struck tank is back in its pool; a strike where it lies now hits nothing.
+        g.Scene.Spawner.AirAttack(tank.transform.position);
+        Assert.Equal(1, g.Scene.Gun.killedAtRound);
         g.Do("GunScript.TopDownCam");
         Assert.True(g.Scene.Menu.gameMenu.activeSelf);
     }
@@ -164,6 +168,15 @@ public class RoundTests
         Assert.Equal(2, g.Scene.Gun.GetGameStage);
         Assert.True(g.Scene.Menu.endGameMenu.activeSelf);
         Assert.Equal("Your gun is destroyed!", Game.Text("MessageText"));
+
+        // A skipped revive video ends the round at full speed.
+        g = Game.Round().Do("GunScript.PlayerTakeDmg 1000");
+        Advertisement.Result = ShowResult.Skipped;
+        try { g.Do("GunScript.PayToContinie false"); }
+        finally { Advertisement.Result = ShowResult.Finished; }
+        Assert.Equal(1f, Time.timeScale);
+        g.Wait(6.5f);
+        Assert.True(g.Scene.Menu.endGameMenu.activeSelf);
     }
 
     [Fact]
@@ -232,6 +245,12 @@ public class RoundTests
         Assert.True(felledByTank);
         g.Do("GunScript.EndGameFin").Wait(0.1f);
         Assert.Equal("Tree", tree.tag);
+        // Felled again, the tree lies 2 s before it freezes; put back meanwhile, it loses its body.
+        tree.Die();
+        g.Wait(1);
+        Assert.NotNull(tree.GetComponent<Rigidbody>());
+        g.Do("GunScript.RestartGame", "GunScript.EndGameFin").Wait(0.1f);
+        Assert.Null(tree.GetComponent<Rigidbody>());
     }
 
     [Fact]

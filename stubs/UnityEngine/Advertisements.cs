@@ -1,5 +1,6 @@
 // Stand-in for the ads service (UnityEngine.Advertisements): always ready, and a shown video
-// reports Finished to its callback. Nothing is shown; the call is logged.
+// reports Result (Finished unless a test sets another) to its callback. Nothing is shown; the call
+// is logged.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -13,12 +14,14 @@ namespace UnityEngine.Advertisements
 
     public static class Advertisement
     {
+        public static ShowResult Result = ShowResult.Finished;
+
         public static bool IsReady() { return true; }
 
         public static void Show(string placementId, ShowOptions options)
         {
-            Debug.Log("[Ads] video " + placementId + ": Finished");
-            options.resultCallback(ShowResult.Finished);
+            Debug.Log("[Ads] video " + placementId + ": " + Result);
+            options.resultCallback(Result);
         }
     }
 }
