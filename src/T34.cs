@@ -93,11 +93,12 @@ public class T34 : MonoBehaviour
         tankHP = maxHp;
     }
     /// <summary>
-    /// Each tank in range is tried in turn. StartShot runs for each one, so the last tank with a
-    /// clear line becomes the enemy, and its direction and t values win.
+    /// Each tank in range is tried in turn until one has a clear line; StartShot makes it the
+    /// enemy with its direction and t. With none, there is no enemy.
     /// </summary>
     void FindEnemy()
     {
+        enemy = null;
         foreach (GameObject i in myGs.SetSpawner.tanks)
         {
             if (i != null && i.activeSelf && Vector3.Distance(i.transform.position, transform.position) < shootDistance)
@@ -106,6 +107,8 @@ public class T34 : MonoBehaviour
                 bool b = StartShot();
                 if (!b)
                     enemy = null;
+                else
+                    break;
                 t2 = 0;
             }
         }
@@ -191,7 +194,7 @@ public class T34 : MonoBehaviour
         }
 
         //Front
-        Ray rayFront = new Ray(transform.position, transform.right * 2);
+        Ray rayFront = new Ray(transform.position, -transform.right * 2);
         if (Physics.Raycast(rayFront, out hitLeft, 2))
         {
             if (hitLeft.collider.tag == "TBody" || hitLeft.collider.tag == "Block" || hitLeft.collider.tag == "House" || hitLeft.collider.tag == "T34" || hitLeft.collider.tag == "Water")
@@ -235,8 +238,8 @@ public class T34 : MonoBehaviour
     }
 
     /// <summary>
-    /// Shorter 3-unit side checks used while creeping during an attack. A hit sets speed to 0, and
-    /// nothing in this class raises it again.
+    /// Shorter 3-unit side checks used while creeping during an attack. A hit stops the creep by
+    /// switching to mode 3, which aims in place.
     /// </summary>
     void CaryFull()
     {
@@ -269,9 +272,8 @@ public class T34 : MonoBehaviour
             contacts[1] = false;
         }
 
-        // After this, every movement and track animation that uses speed stays at zero.
         if (contacts[0] || contacts[1])
-            speed = 0;
+            direction = 3;
     }
 
     public void SilenceDestroy()
@@ -307,8 +309,8 @@ public class T34 : MonoBehaviour
                 }
                 else
                 {
-                    StartShot();
-                    return;
+                    if (StartShot())
+                        return;
                 }
                 // The tank heads for the waypoint while its x is greater than the waypoint's. Once
                 // past it, it heads for the spawn point.
@@ -373,7 +375,7 @@ public class T34 : MonoBehaviour
                     case 0:
                         // Reversing at half speed while the heading eases toward lookA yaw minus
                         // 90, the opposite of the driving heading.
-                        transform.Translate(Vector3.left * Time.deltaTime * (speed / 2), Space.Self);
+                        transform.Translate(Vector3.right * Time.deltaTime * (speed / 2), Space.Self);
                         float angle2 = transform.eulerAngles.y;
                         angle2 = Mathf.LerpAngle(angle2, lookA.eulerAngles.y - 90, Time.deltaTime / 3f);
                         transform.eulerAngles = Vector3.up * angle2;
@@ -388,11 +390,11 @@ public class T34 : MonoBehaviour
                         TransformTrack(4);
                         break;
                     case 3:
-                        // Case 3/4 starts the shooting loop once, when t passes through the window
-                        // between 24 and 25, and the attack flag stops a second start. t comes
-                        // from StartShot as 75 / sightingSpeed. With sightingSpeed 2.5, t is 30,
-                        // so the first shot starts after about 5 seconds.
-                        if (t < 25 && t > 24)
+                        // Case 3/4 starts the shooting loop once t is below 25, and the attack
+                        // flag stops a second start. t comes from StartShot as 75 / sightingSpeed.
+                        // With sightingSpeed 2.5, t is 30, so the first shot starts after about 5
+                        // seconds; from sightingSpeed 3 on it starts at once.
+                        if (t < 25)
                         {
                             if (!attack)
                             {
@@ -415,7 +417,7 @@ public class T34 : MonoBehaviour
                         break;
                     case 4:
                         CaryFull();
-                        if (t < 25 && t > 24)
+                        if (t < 25)
                         {
                             if (!attack)
                             {

@@ -266,7 +266,7 @@ public class TankAI : MonoBehaviour
 
     public void StartShot()
     {
-        if (attackTarget == null)
+        if (attackTarget == null || !attackTarget.gameObject.activeSelf)
         {
             FindEnemy();
         }
@@ -362,6 +362,7 @@ public class TankAI : MonoBehaviour
                 if (hit.collider.tag == "T34")
                 {
                     StartShot(hit.collider.transform);
+                    if (direction > 2) return false;
                 }
                     contacts[0] = true;
             }
@@ -379,6 +380,7 @@ public class TankAI : MonoBehaviour
                 if (hit.collider.tag == "T34")
                 {
                     StartShot(hit.collider.transform);
+                    if (direction > 2) return false;
                 }
                 contacts[1] = true;
             }
@@ -431,8 +433,8 @@ public class TankAI : MonoBehaviour
     }
 
     /// <summary>
-    /// Halts forward creep in mode 4 when either side is blocked. Setting speed to 0 is permanent
-    /// for this object and carries over through pool reuse, because LoadData does not restore it.
+    /// Halts forward creep in mode 4 when either side is blocked, by switching to mode 3, which aims
+    /// in place.
     /// </summary>
     private void CaryFull()
     {
@@ -469,7 +471,7 @@ public class TankAI : MonoBehaviour
         }
         if (contacts[0] || contacts[1])
         {
-            speed = 0f;
+            direction = 3;
         }
     }
 
@@ -663,10 +665,9 @@ public class TankAI : MonoBehaviour
                         TransformTrack(4);
                         break;
                     case 3:
-                        // Fires once as t crosses the 25–24 window. StartShot's t is below 25
-                        // unless sightingSpeed is low, so at sightingSpeed 5 (t = 15) the first
-                        // Shoot never starts here.
-                        if (t < 25 && t > 24 && !attack)
+                        // Fires once t is below 25: at sightingSpeed 5 (t = 15) at once, at 2.5
+                        // (t = 30) after 5 seconds.
+                        if (t < 25 && !attack)
                         {
                             StartCoroutine(Shoot());
                             attack = true;
@@ -723,7 +724,7 @@ public class TankAI : MonoBehaviour
 
                     case 4:
                         CaryFull();
-                        if (t < 25 && t > 24 && !attack)
+                        if (t < 25 && !attack)
                         {
                             StartCoroutine(Shoot());
                             attack = true;
@@ -836,10 +837,14 @@ public class TankAI : MonoBehaviour
 
     /// <summary>
     /// Applies damage and updates the health bar. top selects the turret-blown death. aLive blocks
-    /// Update at once, but this method still runs if it is called again.
+    /// Update at once, and any hit after death does nothing.
     /// </summary>
     public void ShowMinusHP(int dmg,bool top)
     { 
+        if (!aLive)
+        {
+            return;
+        }
         if (!HPImage.gameObject.activeSelf)
         {
             HPImage.gameObject.SetActive(true);

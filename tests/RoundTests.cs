@@ -137,6 +137,60 @@ public class RoundTests
     }
 
     [Fact]
+    public void EnemyTanksFireAtAnySightingSpeedKeepTheirSpeedWhenHemmedInAndDieOnce()
+    {
+        var g = Game.Round().Wait(20);
+        var tank = Game.All<TankAI>().First();
+        float speed = Game.Get<float>(tank, "speed");
+        Game.Set(tank, "sightingSpeed", 5f);
+        tank.StartShot();
+        g.Wait(0.2f);
+        Assert.True(tank.attack);
+        Game.Set(tank, "direction", 4);
+        var checker = Game.Get<Transform>(tank, "leftChacker");
+        Game.Wall(checker.position + checker.right * 1.5f, Vector3.one);
+        g.Wait(0.1f);
+        Assert.Equal(speed, Game.Get<float>(tank, "speed"));
+        tank.ShowMinusHP(1000, true);
+        tank.ShowMinusHP(1000, true);
+        Assert.Equal(1, g.Scene.Gun.killedAtRound);
+        Assert.Single(Game.All<DeathTank>());
+    }
+
+    [Fact]
+    public void AlliedT34TakesAClearTargetAndDrivesOnWhenCoverHidesItOrItIsPooled()
+    {
+        var g = Game.Round().Wait(38).Do("GunScript.initT34");
+        var t34 = Game.All<T34>().Single();
+        var tanks = g.Scene.Spawner.tanks.Select(t => t.GetComponent<TankAI>()).ToArray();
+        foreach (var tank in tanks) tank.enabled = false;
+        g.Scene.Spawner.enabled = false;
+        tanks[0].transform.position = new Vector3(35, 0, -7.5f);
+        tanks[1].transform.position = new Vector3(35, 0, 4.5f);
+        Game.Wall(new Vector3(46.5f, 2, -1.5f), new Vector3(2, 2, 4));
+        g.Wait(1.2f);
+        Assert.Equal(tanks[0].transform, Game.Get<Transform>(t34, "enemy"));
+        Game.Wall(new Vector3(37.5f, 2, -7.5f), new Vector3(2, 2, 6));
+        g.Wait(1.5f);
+        float x = t34.transform.position.x;
+        g.Wait(2);
+        Assert.True(t34.transform.position.x < x - 1);
+
+        // Aiming again past the cover: a blocked creep keeps its speed; a pooled target lets it drive.
+        for (int i = 0; i < 100 && Game.Get<bool>(t34, "move"); i++) g.Wait(0.1f);
+        Game.Set(t34, "direction", 4);
+        var checker = Game.Get<Transform>(t34, "leftChacker");
+        Game.Wall(checker.position + checker.right * 1.5f, Vector3.one);
+        g.Wait(0.1f);
+        Assert.Equal(3f, Game.Get<float>(t34, "speed"));
+        foreach (var tank in tanks) tank.SilenceDestroy();
+        g.Wait(6);
+        x = t34.transform.position.x;
+        g.Wait(2);
+        Assert.True(t34.transform.position.x < x - 1);
+    }
+
+    [Fact]
     public void EnemyFireAndTheFinishKillTheGunWhichRevivesForVideoOrGoldOrTheRoundEnds()
     {
         var g = Game.Round();
