@@ -393,7 +393,7 @@ public class T34 : MonoBehaviour
                         // Case 3/4 starts the shooting loop once t is below 25, and the attack
                         // flag stops a second start. t comes from StartShot as 75 / sightingSpeed.
                         // With sightingSpeed 2.5, t is 30, so the first shot starts after about 5
-                        // seconds; from sightingSpeed 3 on it starts at once.
+                        // seconds; above sightingSpeed 3 it starts at once.
                         if (t < 25)
                         {
                             if (!attack)
