@@ -28,18 +28,22 @@ public class LoadInfoFromWWW : MonoBehaviour
         // Any other reply, including a failed request, removes the panel.
         if (wwwOk.text != "ok")
         {
+            wwwOk.Dispose();
             DestroyThis();
             yield break;
         }
+        wwwOk.Dispose();
         panel.SetActive(true);
         WWW www = new WWW(myWWW + lang + "/News.php");
         yield return www;
         // Reply is "text*link"; only the first part is shown, the second is used by the button.
         datas = www.text.Split('*');
+        www.Dispose();
         myText.text = datas[0];
         WWW wwwImg = new WWW(myWWW + lang + "/News.png");
         yield return wwwImg;
         myImage.texture = wwwImg.texture;
+        wwwImg.Dispose();
     }
 
     void GoButtonLink()

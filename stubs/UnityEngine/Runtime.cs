@@ -143,7 +143,7 @@ namespace UnityEngine
 
     // http://HOST/PATH is read from the file HOST/PATH in WWW_ROOT, or www/ beside the program; a
     // missing file is a failed request with an empty text.
-    public class WWW
+    public class WWW : IDisposable
     {
         public string text { get; private set; }
         public Texture2D texture { get; private set; }
@@ -158,6 +158,9 @@ namespace UnityEngine
             texture = found ? new Texture2D() : null;
             error = found ? null : "not found: " + url;
         }
+
+        // A read file holds nothing native to release.
+        public void Dispose() { }
     }
 
     public class Camera : Component
