@@ -2,8 +2,6 @@ using UnityEngine;
 
 using UnityEngine.UI;
 
-using AndroidSocialGateTempNS;
-
 public class BillingController : MonoBehaviour 
 {
     public const string GoldBarOne = "gold_40";

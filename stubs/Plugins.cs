@@ -44,13 +44,10 @@ public class AndroidDialog
     }
 }
 
-namespace AndroidSocialGateTempNS
+public static class AndroidSocialGate
 {
-    public static class AndroidSocialGate
+    public static void StartShareIntent(string caption, string message, string packageNamePattern)
     {
-        public static void StartShareIntent(string caption, string message, string packageNamePattern)
-        {
-            Debug.Log("[Share] " + packageNamePattern + " | " + caption + " | " + message);
-        }
+        Debug.Log("[Share] " + packageNamePattern + " | " + caption + " | " + message);
     }
 }
