@@ -3,7 +3,6 @@ using System.Collections.Generic;
 
 public class BulletT : MonoBehaviour
 {
-        static Dictionary<string, int> zv;
 	GunScript myGs;
 	int dmg;
 	bool used;
@@ -58,8 +57,7 @@ public class BulletT : MonoBehaviour
 			used = true;
 			break;
 		case "TTop":
-			PartsControll PC = collision.gameObject.GetComponent<PartsControll>();
-			PC.SetState(dmg);
+			collision.gameObject.GetComponent<PartsControll>().SetState(dmg);
 			myGs.hitTop++;
 			Ob = FastPoolManager.GetPool (2002, null, true).FastInstantiate ();
 			Ob.transform.position = tempVec;
@@ -68,9 +66,8 @@ public class BulletT : MonoBehaviour
 			used = true;
 			break;
 		case "TGuslo":
-			PartsControll PC1 = collision.gameObject.GetComponent<PartsControll>();
 			// This overload takes no damage value, unlike the turret case above.
-			PC1.SetState();
+			collision.gameObject.GetComponent<PartsControll>().SetState();
 			Ob = FastPoolManager.GetPool (2004, null, true).FastInstantiate ();
 			Ob.transform.position = tempVec;
 			Ob.transform.eulerAngles = Vector3.left * 90;
@@ -95,14 +92,12 @@ public class BulletT : MonoBehaviour
 			Ob = FastPoolManager.GetPool (2008, null, true).FastInstantiate ();
 			Ob.transform.position = tempVec;
 			Ob.transform.eulerAngles = Vector3.left * 90;
-			TreeControll TC = collision.gameObject.GetComponent<TreeControll>();
-			TC.Die();
+			collision.gameObject.GetComponent<TreeControll>().Die();
 			Destroy (gameObject);
 			used = true;
 			break;
 		case "Light":
-			LampControll LC = collision.gameObject.GetComponent<LampControll>();
-			LC.BrekLamp();
+			collision.gameObject.GetComponent<LampControll>().BrekLamp();
 			Ob = FastPoolManager.GetPool (2006, null, true).FastInstantiate ();
 			Ob.transform.position = tempVec;
 			Ob.transform.eulerAngles = Vector3.left * 90;
