@@ -45,7 +45,7 @@ public class Box : MonoBehaviour
 		int rand = UnityEngine.Random.Range (0, m);
         float r = Random.Range(0.1f, 0.5f);
         // Level scales the reward. Level 9 gives a = 0.5.
-        float a = ((float)PlayerPrefs.GetInt("PlayerLevel")+1f) / 20f;
+        float a = (PlayerPrefs.GetInt("PlayerLevel")+1f) / 20f;
 
 		switch (rand) 
 		{

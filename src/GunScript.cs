@@ -210,7 +210,7 @@ public class GunScript : MonoBehaviour
 
         // The prize box is kept in curentBox so EndGameMenu can call Priz on it and EndGameMenuTwo
         // can destroy it five seconds later.
-        curentBox = Instantiate(box) as GameObject;
+        curentBox = Instantiate(box);
         if (Advertisement.IsReady())
         {
             myMenu.rewardMenu.SetActive(true);
@@ -995,7 +995,7 @@ public class GunScript : MonoBehaviour
             katImage.fillAmount = 0;
             countRashodniki[4].text = myMenu.LoadDatas[22].ToString();
 
-            GameObject h = Instantiate(Katusha, pos, Quaternion.Euler(0, 180f, 330f)) as GameObject;
+            GameObject h = Instantiate(Katusha, pos, Quaternion.Euler(0, 180f, 330f));
 
             h.GetComponent<Katusha_Controller>().SetSpawner = mySpawner;
             Debug.Log("KatInited");
@@ -1158,7 +1158,7 @@ public class GunScript : MonoBehaviour
                 fire.Play();
             }
 
-            GameObject _bullet = (GameObject)Instantiate(bullet);
+            GameObject _bullet = Instantiate(bullet);
             shot.Play();
             Bullet t = _bullet.GetComponent<Bullet>();
             t.SetGun = this;

@@ -108,8 +108,8 @@ public class Menu : MonoBehaviour
             if (PlayerPrefs.GetInt("Skins" + i) == 2)
             {
                 TextureChange(i);
-                dopStats[0] =  (10f+(float)i)/10f;
-                dopStats[1] = (10f + (float)i) / 10f; 
+                dopStats[0] =  (10f+i)/10f;
+                dopStats[1] = (10f + i) / 10f; 
             }
         }
     }
@@ -322,7 +322,7 @@ public class Menu : MonoBehaviour
             Destroy(curentMap);
         }
         m = Mathf.Clamp(m, 0, maps.Length);
-        curentMap = Instantiate(maps[m]) as GameObject;
+        curentMap = Instantiate(maps[m]);
         switch (m)
         {
             case 0: Sun.intensity = 1.1f; myMainCam.backgroundColor = new Color(0.43f, 0.76f, 0.94f); myScopeCAm.backgroundColor = myMainCam.backgroundColor;

@@ -519,7 +519,7 @@ public class T34 : MonoBehaviour
             minusHP.text = "-" + dmg;
             gui.transform.LookAt(player.transform.position);
             // Example: maxHp 200 and tankHP 150 give a fill of 0.75.
-            float fillAmountHP = (float)tankHP / (float)maxHp;
+            float fillAmountHP = (float)tankHP / maxHp;
             HPImage.fillAmount = fillAmountHP;
             minusHP.GetComponent<Animator>().SetBool("Show", true);
             // The damage number is hidden again 0.2 seconds later.

@@ -850,7 +850,7 @@ public class TankAI : MonoBehaviour
             HPImage.gameObject.SetActive(true);
         }
         tankHP -= dmg;
-        float f = (float)tankHP / (float)maxHp;
+        float f = (float)tankHP / maxHp;
         HPImage.fillAmount = f;
         if (tankHP <= 0)
         {

@@ -50,7 +50,7 @@ public class Tank_Watcher : MonoBehaviour
 
 	void OnEnable ()
 	{
-		instaniateWatcher = Instantiate (watcher) as GameObject;
+		instaniateWatcher = Instantiate (watcher);
 		UpdateInfo ();
 	}
 
@@ -97,7 +97,7 @@ public class Tank_Watcher : MonoBehaviour
 			euEl = tank.transform.localEulerAngles;
 			Destroy (tank);
 		}
-		tank = Instantiate (tanks [n]) as GameObject;
+		tank = Instantiate (tanks [n]);
 		tank.transform.parent = instaniateWatcher.transform;
 		// Any other orientation keeps the prefab's own local position.
 		if (Screen.orientation == ScreenOrientation.LandscapeLeft || Screen.orientation == ScreenOrientation.LandscapeRight)
