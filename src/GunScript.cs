@@ -573,9 +573,7 @@ public class GunScript : MonoBehaviour
     {
         if (gold)
         {
-            bool b = myMenu.CheckBuyGold(halfEndGame);
-
-            if (b)
+            if (myMenu.CheckBuyGold(halfEndGame))
             {
                 ContinieGame();
             }
@@ -1228,8 +1226,7 @@ public class GunScript : MonoBehaviour
     {
         // Random.Range with ints excludes the upper bound, so damage ranges from BulletDMG - 10 to
         // BulletDMG + 9.
-        int r = BulletDMG + Random.Range(-10, 10);
-        return r;
+        return BulletDMG + Random.Range(-10, 10);
     }
 
     void StopAnimation()

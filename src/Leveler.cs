@@ -47,8 +47,7 @@ public class Leveler : MonoBehaviour
         // Lerp with a growing factor eases the bar and reaches the target after about 10 seconds.
         expNext = Mathf.Lerp(expNext, expTemp, timer);
         expImg.fillAmount = expNext / expNeed;
-        float kv = expNeed - expNext;
-        expNeeded.text = kv.ToString("#");
+        expNeeded.text = (expNeed - expNext).ToString("#");
         // A full bar resets the animation and reloads level data, carrying the overflow in
         // expTemp.
         if(expNext >= expNeed)

@@ -33,9 +33,7 @@ public class QuestSystem : MonoBehaviour
 
     public string GetQuestInfo(int q)
     {
-        string s = Localization.getLocalizedString("Quest"+q.ToString());
-        
-        return s;
+        return Localization.getLocalizedString("Quest"+q.ToString());
     }
 
     /// <summary>
@@ -43,8 +41,6 @@ public class QuestSystem : MonoBehaviour
     /// </summary>
     public int HowManyGoldTake(int q)
     {
-        int i;
-        i = questPay[q];
-        return i;
+        return questPay[q];
     }
 }

@@ -13,7 +13,7 @@ public class T34 : MonoBehaviour
         }
     }
     [SerializeField]
-    new Renderer[] trackTexture;
+    Renderer[] trackTexture;
     [SerializeField]
     GameObject bullet;
     [SerializeField]
@@ -104,8 +104,7 @@ public class T34 : MonoBehaviour
             if (i != null && i.activeSelf && Vector3.Distance(i.transform.position, transform.position) < shootDistance)
             {
                 enemy = i.transform;
-                bool b = StartShot();
-                if (!b)
+                if (!StartShot())
                     enemy = null;
                 else
                     break;
@@ -459,22 +458,22 @@ public class T34 : MonoBehaviour
             case 0:
                 break;
             case 1:
-                angleTrack += Time.deltaTime * 0.7f * speed * 1;
+                angleTrack += Time.deltaTime * 0.7f * speed;
                 trackTexture[0].material.SetTextureOffset("_MainTex", Vector2.up * angleTrack);
                 trackTexture[1].material.SetTextureOffset("_MainTex", Vector2.up * angleTrack);
                 break;
             case 2:
-                angleTrack -= Time.deltaTime * 0.7f * speed * 1;
+                angleTrack -= Time.deltaTime * 0.7f * speed;
                 trackTexture[0].material.SetTextureOffset("_MainTex", Vector2.up * angleTrack);
                 trackTexture[1].material.SetTextureOffset("_MainTex", Vector2.up * angleTrack);
                 break;
             case 3:
-                angleTrack += Time.deltaTime * 0.7f * speed * 1;
+                angleTrack += Time.deltaTime * 0.7f * speed;
                 trackTexture[0].material.SetTextureOffset("_MainTex", Vector2.up * angleTrack);
                 trackTexture[1].material.SetTextureOffset("_MainTex", Vector2.up * -angleTrack);
                 break;
             case 4:
-                angleTrack += Time.deltaTime * 0.7f * speed * 1;
+                angleTrack += Time.deltaTime * 0.7f * speed;
                 trackTexture[0].material.SetTextureOffset("_MainTex", Vector2.up * -angleTrack);
                 trackTexture[1].material.SetTextureOffset("_MainTex", Vector2.up * angleTrack);
                 break;

@@ -850,8 +850,7 @@ public class TankAI : MonoBehaviour
             HPImage.gameObject.SetActive(true);
         }
         tankHP -= dmg;
-        float f = (float)tankHP / maxHp;
-        HPImage.fillAmount = f;
+        HPImage.fillAmount = (float)tankHP / maxHp;
         if (tankHP <= 0)
         {
             aLive = false;
