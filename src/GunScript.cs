@@ -75,7 +75,7 @@ public class GunScript : MonoBehaviour
 
     int HP = 100;
 
-    public GPS SetGPS
+    public GPS GetGPS
     {
         get
         {
@@ -83,7 +83,7 @@ public class GunScript : MonoBehaviour
         }
     }
 
-    public Spawner SetSpawner
+    public Spawner GetSpawner
     {
         get
         {

@@ -37,10 +37,7 @@ public class LoadInfo : MonoBehaviour
             return playerName;
         }
     }
-    /// <summary>
-    /// Named as a setter but only returns the image so callers can assign its texture.
-    /// </summary>
-    public RawImage SetPlayerPhoto
+    public RawImage GetPlayerPhoto
     {
         get
         {

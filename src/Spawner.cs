@@ -441,9 +441,9 @@ public class Spawner : MonoBehaviour
             {
                 treeControll();
                 int i=0;
-                for (int n = 0; n < myGun.SetGPS.activeQuests.Length; n++)
+                for (int n = 0; n < myGun.GetGPS.activeQuests.Length; n++)
                 {
-                    if (myGun.SetGPS.activeQuests[n] == 7)
+                    if (myGun.GetGPS.activeQuests[n] == 7)
                     {
                         for (int r = 0; r < tanks.Count; r++)
                         {
@@ -454,7 +454,7 @@ public class Spawner : MonoBehaviour
                         }
                         if (i >= 4)
                         {
-                            myGun.SetGPS.CompliteQuest(n, myGun.SetGPS.activeQuests[n]);
+                            myGun.GetGPS.CompliteQuest(n, myGun.GetGPS.activeQuests[n]);
                         }
                     }
                 }
@@ -504,21 +504,21 @@ public class Spawner : MonoBehaviour
 
         if (hit >= 4)
         {
-            for (int n = 0; n < myGun.SetGPS.activeQuests.Length; n++)
+            for (int n = 0; n < myGun.GetGPS.activeQuests.Length; n++)
             {
-                if (myGun.SetGPS.activeQuests[n] == 6)
+                if (myGun.GetGPS.activeQuests[n] == 6)
                 {
-                    myGun.SetGPS.CompliteQuest(n, myGun.SetGPS.activeQuests[n]);
+                    myGun.GetGPS.CompliteQuest(n, myGun.GetGPS.activeQuests[n]);
                 }
             }
         }
         if (hit >= 3)
         {
-            for (int n = 0; n < myGun.SetGPS.activeQuests.Length; n++)
+            for (int n = 0; n < myGun.GetGPS.activeQuests.Length; n++)
             {
-                if (myGun.SetGPS.activeQuests[n] == 3)
+                if (myGun.GetGPS.activeQuests[n] == 3)
                 {
-                    myGun.SetGPS.CompliteQuest(n, myGun.SetGPS.activeQuests[n]);
+                    myGun.GetGPS.CompliteQuest(n, myGun.GetGPS.activeQuests[n]);
                 }
             }
         }

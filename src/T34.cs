@@ -86,7 +86,7 @@ public class T34 : MonoBehaviour
                 point = p[i].transform;
         }
 
-        sP = myGs.SetSpawner.GetAnySpawnPoint();
+        sP = myGs.GetSpawner.GetAnySpawnPoint();
         player = GameObject.FindGameObjectWithTag("Player").transform;
         tGc.SetTankAI = this;
         HPImage.fillAmount = 1;
@@ -99,7 +99,7 @@ public class T34 : MonoBehaviour
     void FindEnemy()
     {
         enemy = null;
-        foreach (GameObject i in myGs.SetSpawner.tanks)
+        foreach (GameObject i in myGs.GetSpawner.tanks)
         {
             if (i != null && i.activeSelf && Vector3.Distance(i.transform.position, transform.position) < shootDistance)
             {
