@@ -452,7 +452,6 @@ public class Menu : MonoBehaviour
         slots[9].have.text = (30f - LoadDatas[14]).ToString() + Localization.getLocalizedString("Seconds");
         slots[10].have.text = (2f + LoadDatas[15] / 20f).ToString() + Localization.getLocalizedString("Meter");
         slots[11].have.text = (100 - LoadDatas[16]).ToString() + " %";
-        slots[11].have.text = (100 - LoadDatas[16]).ToString() + " %";
         slots[12].have.text = (40 - LoadDatas[17]).ToString() + Localization.getLocalizedString("Seconds");
 
         this.haveMoney1.text = LoadDatas[8].ToString();
@@ -642,8 +641,7 @@ public class Menu : MonoBehaviour
             {
 
                 FindUL += 1;
-                float rear = (29f - LoadDatas[3]) / 10f;
-                this.slots[3].have.text = rear.ToString() + Localization.getLocalizedString("Seconds");
+                this.slots[3].have.text = ((29f - LoadDatas[3]) / 10f).ToString() + Localization.getLocalizedString("Seconds");
                 slots[3].price.text = (priceUpgrade * (FindUL + 1)).ToString();
                 if (FindUL == 20)
                 {
