@@ -18,8 +18,8 @@ public class Bullet : MonoBehaviour
     bool Podkal;
 
     bool Used = false;
-    bool probil;
-    bool otrecoshetil;
+    bool penetrates;
+    bool ricochets;
 
     int Penetrate;
     int Reflect;
@@ -56,20 +56,20 @@ public class Bullet : MonoBehaviour
 
         if (rand1 <= Penetrate)
         {
-            probil = true;
+            penetrates = true;
         }
         else
         {
-            probil = false;
+            penetrates = false;
         }
 
         if(rand2 <= Reflect)
         {
-            otrecoshetil = true;
+            ricochets = true;
         }
         else
         {
-            otrecoshetil = false;
+            ricochets = false;
         }
     }
 
@@ -106,7 +106,7 @@ public class Bullet : MonoBehaviour
                     {
                         // Ricochet is checked before penetration, so a shell that both ricochets
                         // and pierces still bounces.
-                        if (otrecoshetil == true)
+                        if (ricochets == true)
                         {
                             mySpawner.SendMassageInfo(13);
 
@@ -122,7 +122,7 @@ public class Bullet : MonoBehaviour
 
                             break;
                         }
-                        else if(probil == false)
+                        else if(penetrates == false)
                         {
                             mySpawner.SendMassageInfo(12);
                             //Не вбив
@@ -209,7 +209,7 @@ public class Bullet : MonoBehaviour
                 case ("TBody"):
                     if (Podkal == false)
                     {
-                        if (otrecoshetil == true)
+                        if (ricochets == true)
                         {
                             mySpawner.SendMassageInfo(13);
 
@@ -225,7 +225,7 @@ public class Bullet : MonoBehaviour
 
                             break;
                         }
-                        else if (probil == false)
+                        else if (penetrates == false)
                         {
                             mySpawner.SendMassageInfo(12);
                             //Не вбив

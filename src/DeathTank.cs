@@ -3,13 +3,13 @@ using System.Collections;
 
 public class DeathTank : MonoBehaviour
 {
-		bool h;
+		bool sinking;
 
 		public bool SetHide
 		{
 			set
 			{
-				h = value;
+				sinking = value;
 			}
 		}
 
@@ -21,7 +21,7 @@ public class DeathTank : MonoBehaviour
 		/// </summary>
 		public void TankController (bool b, int id)
 		{
-			h = false;
+			sinking = false;
 			gameObject.GetComponent<BoxCollider> ().enabled = true;
 			StartCoroutine (HideTank (b, id));
 		}
@@ -34,7 +34,7 @@ public class DeathTank : MonoBehaviour
 				yield return new WaitForSeconds (40.0f);
 				Hide ();
 				yield return new WaitForSeconds (2f);
-				h = false;
+				sinking = false;
 				FastPoolManager.GetPool (id, null, false).FastDestroy (gameObject);
 			} else if (J == false) {
 				// The turret's local position is saved so it can be restored before pooling.
@@ -49,7 +49,7 @@ public class DeathTank : MonoBehaviour
 				Hide ();
 				yield return new WaitForSeconds (2f);
 				ResetTank (oldTopPos);
-				h = false;
+				sinking = false;
 				FastPoolManager.GetPool (id, null, false).FastDestroy (gameObject);
 			}
 		}
@@ -63,7 +63,7 @@ public class DeathTank : MonoBehaviour
 		void Update ()
 		{
 			// Sinks at one unit per second.
-			if (h) {
+			if (sinking) {
 				transform.Translate (Vector3.down * Time.deltaTime);
 			}
 		}
@@ -71,7 +71,7 @@ public class DeathTank : MonoBehaviour
 		void Hide ()
 		{
 			gameObject.GetComponent<BoxCollider> ().enabled = false;
-			h = true;
+			sinking = true;
 		}
 
 		public void TopPos (Vector3 pos, Vector3 qua)

@@ -24,11 +24,11 @@ public class Spawner : MonoBehaviour
     private float timer;
     private float timerTwo;
     /// <summary>
-    /// tanks holds enemies and allaTanks allied T34s. Pooled objects stay listed across rounds, and
+    /// tanks holds enemies and alliedTanks the allied T34s. Pooled objects stay listed across rounds, and
     /// SetMassive marks them as listed.
     /// </summary>
     public List<GameObject> tanks = new List<GameObject>();
-    private List<GameObject> allaTanks = new List<GameObject>();
+    private List<GameObject> alliedTanks = new List<GameObject>();
     private int count;
     private bool gameOn;
     /// <summary>
@@ -178,7 +178,7 @@ public class Spawner : MonoBehaviour
     /// </summary>
     public Transform FindT34()
     {
-        foreach (GameObject o in allaTanks)
+        foreach (GameObject o in alliedTanks)
         {
             if (o != null && o.activeSelf)
             {
@@ -190,21 +190,21 @@ public class Spawner : MonoBehaviour
 
     public void T34() //активация Т34
     {
-        int T34Count = PlayerPrefs.GetInt("LoadDatas20"); // загружаемая Т34
+        int poolID = PlayerPrefs.GetInt("LoadDatas20"); // загружаемая Т34
         // The saved value is clamped to 0..6 and offset by 500, so allied pools use ids 500–506; a
         // saved 9 becomes 506.
-        T34Count = Mathf.Clamp(T34Count, 0, 6);
-        T34Count += 500;
+        poolID = Mathf.Clamp(poolID, 0, 6);
+        poolID += 500;
 
-        GameObject obj = FastPoolManager.GetPool(T34Count).FastInstantiate();
+        GameObject obj = FastPoolManager.GetPool(poolID).FastInstantiate();
         obj.transform.position = finishTransform.position - Vector3.up*0.07f;
         T34 tank = obj.GetComponent<T34>();
         tank.SetGun = myGun;
-        tank.LoadData(T34Count);
+        tank.LoadData(poolID);
         // A reused pooled tank is already flagged, so it is not added to the list twice.
         if (tank.SetMassive == false)
         {
-            allaTanks.Add(obj);
+            alliedTanks.Add(obj);
             tank.SetMassive = true;
         }
     }
@@ -215,7 +215,7 @@ public class Spawner : MonoBehaviour
         {
             o.GetComponent<TankAI>().SilenceDestroy();
         }
-        foreach (GameObject o in allaTanks)
+        foreach (GameObject o in alliedTanks)
         {
             o.GetComponent<T34>().SilenceDestroy();
         }
@@ -472,20 +472,20 @@ public class Spawner : MonoBehaviour
         // Radius is 7 plus a tenth of the saved LoadDatas13 level. Damage falls from 200 + radius*50
         // at the centre to 200 at the edge: at level 20 the radius is 9, and a tank 4 away takes
         // 200 + 5*50 = 450.
-        float shotUpdateDamage = PlayerPrefs.GetInt("LoadDatas13") / 10f + 7;
+        float radius = PlayerPrefs.GetInt("LoadDatas13") / 10f + 7;
         int hit = 0;
         for (int i = 0; i < tanks.Count; i++)
         {
             if (tanks[i] != null && tanks[i].activeSelf)
             {
                 float dist = Vector3.Distance(tanks[i].transform.position, pos);
-                if (dist < shotUpdateDamage)
+                if (dist < radius)
                 {
                     hit++;
                     myGun.hitBody++;
                     myGun.hitStrike++;
                     myGun.CheckAch(true);
-                    int dmg = 200 + (int)((shotUpdateDamage - dist) * 50);
+                    int dmg = 200 + (int)((radius - dist) * 50);
                     tanks[i].GetComponent<TankAI>().ShowMinusHP(dmg,false);
                 }
             }
@@ -538,21 +538,21 @@ public class Spawner : MonoBehaviour
     {
         // Radius is 2 plus a twentieth of the saved LoadDatas15 level. Damage is BulletDamage minus
         // 20 per unit inside the radius: with radius 3 and distance 1, a tank takes BulletDamage - 40.
-        float shotUpdateDamage = PlayerPrefs.GetInt("LoadDatas15") / 20f + 2f;
+        float radius = PlayerPrefs.GetInt("LoadDatas15") / 20f + 2f;
         int hit = 0;
         for (int i = 0; i < tanks.Count; i++)
         {
             if (tanks[i] != null && tanks[i].activeSelf)
             {
                 float dist = Vector3.Distance(tanks[i].transform.position, pos);
-                if (dist < shotUpdateDamage)
+                if (dist < radius)
                 {
                     hit++;
                     myGun.TextMassage(textInfo[1],true);
                     myGun.hitBody++;
                     myGun.hitStrike++;
                     myGun.CheckAch(true);
-                    int dmg = (myGun.BulletDamage() - (int)((shotUpdateDamage - dist) * 20));
+                    int dmg = (myGun.BulletDamage() - (int)((radius - dist) * 20));
                     tanks[i].GetComponent<TankAI>().ShowMinusHP(dmg,false);
                 }
             }
@@ -569,7 +569,7 @@ public class Spawner : MonoBehaviour
             {
                 if (o != null)
                 {
-                    if (Vector3.Distance(o.gameObject.transform.position, pos) < shotUpdateDamage)
+                    if (Vector3.Distance(o.gameObject.transform.position, pos) < radius)
                     {
                         o.Die();
                     }

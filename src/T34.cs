@@ -164,11 +164,11 @@ public class T34 : MonoBehaviour
     bool CheckBlock()
     {
         //LeftSide
-        RaycastHit hitLeft;
+        RaycastHit hit;
         Ray rayLeft = new Ray(leftChacker.position, leftChacker.right * 4);
-        if (Physics.Raycast(rayLeft, out hitLeft, 4))
+        if (Physics.Raycast(rayLeft, out hit, 4))
         {
-            if (hitLeft.collider.tag == "TBody" || hitLeft.collider.tag == "Block" || hitLeft.collider.tag == "House" || hitLeft.collider.tag == "T34" || hitLeft.collider.tag == "Water")
+            if (hit.collider.tag == "TBody" || hit.collider.tag == "Block" || hit.collider.tag == "House" || hit.collider.tag == "T34" || hit.collider.tag == "Water")
             {
                 contacts[0] = true;
             }
@@ -180,9 +180,9 @@ public class T34 : MonoBehaviour
 
         //RightSide
         Ray rayRight = new Ray(rightChecker.position, rightChecker.right * 4);
-        if (Physics.Raycast(rayRight, out hitLeft, 4))
+        if (Physics.Raycast(rayRight, out hit, 4))
         {
-            if (hitLeft.collider.tag == "TBody" || hitLeft.collider.tag == "Block" || hitLeft.collider.tag == "House" || hitLeft.collider.tag == "T34" || hitLeft.collider.tag == "Water")
+            if (hit.collider.tag == "TBody" || hit.collider.tag == "Block" || hit.collider.tag == "House" || hit.collider.tag == "T34" || hit.collider.tag == "Water")
             {
                 contacts[1] = true;
             }
@@ -194,9 +194,9 @@ public class T34 : MonoBehaviour
 
         //Front
         Ray rayFront = new Ray(transform.position, -transform.right * 2);
-        if (Physics.Raycast(rayFront, out hitLeft, 2))
+        if (Physics.Raycast(rayFront, out hit, 2))
         {
-            if (hitLeft.collider.tag == "TBody" || hitLeft.collider.tag == "Block" || hitLeft.collider.tag == "House" || hitLeft.collider.tag == "T34" || hitLeft.collider.tag == "Water")
+            if (hit.collider.tag == "TBody" || hit.collider.tag == "Block" || hit.collider.tag == "House" || hit.collider.tag == "T34" || hit.collider.tag == "Water")
             {
                 contacts[2] = true;
             }
@@ -240,14 +240,14 @@ public class T34 : MonoBehaviour
     /// Shorter 3-unit side checks used while creeping during an attack. A hit stops the creep by
     /// switching to mode 3, which aims in place.
     /// </summary>
-    void CaryFull()
+    void CheckCreepBlock()
     {
         //LeftSide
-        RaycastHit hitLeft;
+        RaycastHit hit;
         Ray rayLeft = new Ray(leftChacker.position, leftChacker.right * 3);
-        if (Physics.Raycast(rayLeft, out hitLeft, 3))
+        if (Physics.Raycast(rayLeft, out hit, 3))
         {
-            if (hitLeft.collider.tag == "TBody" || hitLeft.collider.tag == "Block" || hitLeft.collider.tag == "House" || hitLeft.collider.tag == "T34" || hitLeft.collider.tag == "Water")
+            if (hit.collider.tag == "TBody" || hit.collider.tag == "Block" || hit.collider.tag == "House" || hit.collider.tag == "T34" || hit.collider.tag == "Water")
             {
                 contacts[0] = true;
             }
@@ -259,9 +259,9 @@ public class T34 : MonoBehaviour
 
         //RightSide
         Ray rayRight = new Ray(rightChecker.position, rightChecker.right * 3);
-        if (Physics.Raycast(rayRight, out hitLeft, 3))
+        if (Physics.Raycast(rayRight, out hit, 3))
         {
-            if (hitLeft.collider.tag == "TBody" || hitLeft.collider.tag == "Block" || hitLeft.collider.tag == "House" || hitLeft.collider.tag == "T34" || hitLeft.collider.tag == "Water")
+            if (hit.collider.tag == "TBody" || hit.collider.tag == "Block" || hit.collider.tag == "House" || hit.collider.tag == "T34" || hit.collider.tag == "Water")
             {
                 contacts[1] = true;
             }
@@ -415,7 +415,7 @@ public class T34 : MonoBehaviour
                         gun.localEulerAngles = Vector3.forward * angle32;
                         break;
                     case 4:
-                        CaryFull();
+                        CheckCreepBlock();
                         if (t < 25)
                         {
                             if (!attack)

@@ -436,7 +436,7 @@ public class TankAI : MonoBehaviour
     /// Halts forward creep in mode 4 when either side is blocked, by switching to mode 3, which aims
     /// in place.
     /// </summary>
-    private void CaryFull()
+    private void CheckCreepBlock()
     {
         if (speed <= 0.01f)
         {
@@ -723,7 +723,7 @@ public class TankAI : MonoBehaviour
                         break;
 
                     case 4:
-                        CaryFull();
+                        CheckCreepBlock();
                         if (t < 25 && !attack)
                         {
                             StartCoroutine(Shoot());
